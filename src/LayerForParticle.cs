@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class LayerForParticle : MonoBehaviour {
+
+	public string layer;
+	public int red_broj;
+
+
+
+	// Use this for initialization
+	void Start () {
+
+		GetComponent<Renderer>().sortingLayerName = layer;
+		GetComponent<Renderer>().sortingOrder = red_broj;
+
+	
+	}
+	
+
+}
