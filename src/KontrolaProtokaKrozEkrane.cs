@@ -47,6 +47,7 @@ public class KontrolaProtokaKrozEkrane : MonoBehaviour {
 				prvoUlazenjeUIgru = false;
 				splash.SetActive(true);
 				loader.SetActive(true);
+				Invoke("UgasiLoader", 2f);
 			}
 				else
 			{

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class KontrolaEkrana : MonoBehaviour {
+	public GameObject[] ekrani;
+
+	public void UpaliEkran(int ekran){
+		for (int i = 0; i < ekrani.Length; i++) {
+			ekrani [i].SetActive (i == ekran);
+		}
+	}
+
+	public void UgasiSve(){
+		UpaliEkran (-1);
+	}
+}

@@ -1,0 +1,6 @@
+public enum SmerKretanja {
+	Desno,
+	Levo,
+	Gore,
+	Dole
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ZvuciSve : MonoBehaviour {
+	public AudioSource[] zvuci;
+
+	public void PustiZvuk(int zvuk){
+		zvuci [zvuk].Play ();
+	}
+}

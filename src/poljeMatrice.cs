@@ -1,0 +1,4 @@
+public struct poljeMatrice {
+	public int x;
+	public int y;
+}
