@@ -967,6 +967,7 @@ public class KontrolaMatrice : MonoBehaviour
 				}
 				specijalkaAktivna=false;
 				brojKorakaSpecijalka=0;	
+				trenutnaSpecijalkaX = -1;
 				UgasiSpecijalku();
 				trenutanScore+=30;
 				GameObject.Find("CoinsKontroler").SendMessage("DodajPare",2);

@@ -95,7 +95,16 @@ public class Igra
 	static readonly KeyCode[] Strelice = { KeyCode.RightArrow, KeyCode.LeftArrow, KeyCode.UpArrow, KeyCode.DownArrow };
 	static readonly (int x, int y)[] Pomaci = { (1, 0), (-1, 0), (0, 1), (0, -1) };
 
-	// Steers with the arrow keys toward the nearest cell that holds what cilj names, past its own body, until gotovo holds.
+	public int Novcici => PlayerPrefs.GetInt("Coins");
+
+	// Steers to eat koliko foods of the kind hrana names, and no other.
+	public void Pojedi(int koliko, Func<TipParceta, bool> hrana)
+	{
+		int pre = Zapisnik.Sve("zvuk").Count;
+		Vozi(hrana, () => Zapisnik.Sve("zvuk").Count >= pre + koliko, 20 * koliko);
+	}
+
+	// Steers with the arrow keys toward the nearest cell that holds what cilj names, past its own body and other food, until gotovo holds.
 	public void Vozi(Func<TipParceta, bool> cilj, Func<bool> gotovo, float najduze = 30)
 	{
 		for (float t = 0; t < najduze && !gotovo(); t += Frejm)
@@ -112,7 +121,7 @@ public class Igra
 					(int x, int y) sledece = ((g.x + Pomaci[s].x + Scena.Sirina) % Scena.Sirina, (g.y + Pomaci[s].y + Scena.Visina) % Scena.Visina);
 					TipParceta deo = scena.Deo(sledece.x, sledece.y).deo;
 					bool nazad = (int)smer / 2 == s / 2 && (int)smer != s;
-					if (!nazad && (deo == TipParceta.PraznoPolje || JeHrana(deo)) && Daljina(sledece, ciljevi[0]) < najbolja)
+					if (!nazad && (deo == TipParceta.PraznoPolje || cilj(deo)) && Daljina(sledece, ciljevi[0]) < najbolja)
 					{
 						najbolja = Daljina(sledece, ciljevi[0]);
 						najbolji = (SmerKretanja)s;
