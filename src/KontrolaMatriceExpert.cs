@@ -821,14 +821,14 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 				novaGlava.y = praznoPolje_y;
 				tail.Insert(0, novaGlava);
 				
-				PodesiSledecePolje(pozicijaGlaveX, pozicijaGlaveY, smerKretanja);
-				PodesiPoljeIzaGlave(praznoPolje_x, praznoPolje_y);
-				
 				brojkaHrane--;
 				
 				if(brojkaHrane < 0)
 					PomeriRep();
 				else  bojeRepova.Insert(0, trenutnaBoja);
+				
+				PodesiSledecePolje(pozicijaGlaveX, pozicijaGlaveY, smerKretanja);
+				PodesiPoljeIzaGlave(praznoPolje_x, praznoPolje_y);
 				
 				if(specijalkaAktivna){
 					brojKorakaSpecijalka--;

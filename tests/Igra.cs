@@ -27,9 +27,10 @@ public class Igra
 	}
 
 	// The start screen after the launch, then the theme chosen and its countdown over.
-	public static Igra Tema(int tema, int seme = 1)
+	public static Igra Tema(int tema, int seme = 1, int kontrole = 0)
 	{
 		var igra = new Igra(seme);
+		PlayerPrefs.SetInt("tipKontrola", kontrole);
 		igra.Vrti(2.5f);
 		igra.scena.pocetni.IzaberiTemu(tema);
 		igra.Vrti(1.35f);
@@ -94,6 +95,17 @@ public class Igra
 
 	static readonly KeyCode[] Strelice = { KeyCode.RightArrow, KeyCode.LeftArrow, KeyCode.UpArrow, KeyCode.DownArrow };
 	static readonly (int x, int y)[] Pomaci = { (1, 0), (-1, 0), (0, 1), (0, -1) };
+
+	// Turns back onto its own body and stays there past the grace step, then waits for the revive screen.
+	public void Ugrizi()
+	{
+		SmerKretanja smer = Smer;
+		bool vodoravno = smer <= SmerKretanja.Levo;
+		Kucni(vodoravno ? KeyCode.UpArrow : KeyCode.RightArrow);
+		Kucni(Strelice[(int)smer ^ 1]);
+		Kucni(vodoravno ? KeyCode.DownArrow : KeyCode.LeftArrow);
+		Vrti(1.5f);
+	}
 
 	public int Novcici => PlayerPrefs.GetInt("Coins");
 

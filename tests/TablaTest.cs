@@ -154,4 +154,117 @@ public class TablaTest
 		Assert.All(telo, p => Assert.NotEqual(Color.white, igra.scena.Deo(p.x, p.y).boja));
 		Assert.True(new HashSet<Color>(telo.ConvertAll(p => igra.scena.Deo(p.x, p.y).boja)).Count > 1);
 	}
+
+	[Theory]
+	[InlineData(1, TipParceta.HranaSpec1Levo, 1, 1)]
+	[InlineData(2, TipParceta.HranaSpec1Desno, 1, -1)]
+	[InlineData(3, TipParceta.HranaSpec2Levo, 4, 0)]
+	[InlineData(11, TipParceta.HranaSpec3Levo, -2, 0)]
+	public void ExpertSpecijalkaIVrsteNjenogDejstva(int seme, TipParceta vrsta, int rast, int ubrzanje)
+	{
+		Igra igra = Igra.Tema(3, seme);
+		igra.Pojedi(5, deo => deo == TipParceta.Hrana);
+		var spec = igra.Nadji(ExpertSpecijalka);
+		Assert.Equal(vrsta, igra.scena.Deo(spec[0].x, spec[0].y).deo);
+		Assert.Single(spec);
+		Assert.Equal("25", igra.scena.Specijalka());
+		GameObject[] indikatori = GameObject.Find("Specijalke").GetComponent<SpecijalkeTreca>().Deca;
+		Assert.True(indikatori[vrsta - TipParceta.HranaSpec1Levo].activeSelf);
+		int duzina = igra.Duzina;
+		igra.Pojedi(1, ExpertSpecijalka);
+		Assert.Equal("55", igra.scena.Skor());
+		Assert.Equal(7, igra.Novcici);
+		Assert.Equal("Zvuk5", Zapisnik.Sve("zvuk")[^1]);
+		Assert.Equal("", igra.scena.Specijalka());
+		Assert.DoesNotContain(indikatori, d => d.activeSelf);
+		int odmah = Koraka(igra, 3.5f);
+		Assert.Equal(duzina + rast, igra.Duzina);
+		igra.Vrti(1);
+		int posle = Koraka(igra, 3.5f);
+		Assert.True(ubrzanje == 0 || ubrzanje * (odmah - posle) >= 3, odmah + " / " + posle);
+	}
+
+	static int Koraka(Igra igra, float sekunde)
+	{
+		int koraka = 0;
+		for (float t = 0; t < sekunde; t += Igra.Frejm)
+		{
+			var glava = igra.Glava;
+			igra.Vrti(Igra.Frejm);
+			koraka += glava == igra.Glava ? 0 : 1;
+		}
+		return koraka;
+	}
+
+	[Fact]
+	public void ExpertSpecijalkaIstekne()
+	{
+		Igra igra = Igra.Tema(3);
+		igra.Pojedi(5, deo => deo == TipParceta.Hrana);
+		igra.Vozi(deo => deo == TipParceta.Hrana, () => igra.Nadji(ExpertSpecijalka).Count == 0);
+		Assert.Equal("", igra.scena.Specijalka());
+		Assert.DoesNotContain(GameObject.Find("Specijalke").GetComponent<SpecijalkeTreca>().Deca, d => d.activeSelf);
+	}
+
+	[Fact]
+	public void SmerStrelicamaIDugmicimaBezOkretanjaUnazad()
+	{
+		Igra igra = Igra.Tema(1);
+		igra.Kucni(KeyCode.UpArrow);
+		Assert.Equal(SmerKretanja.Gore, igra.Smer);
+		igra.Kucni(KeyCode.DownArrow);
+		Assert.Equal(SmerKretanja.Gore, igra.Smer);
+		igra.Dodirni("Levo");
+		Assert.Equal(SmerKretanja.Levo, igra.Smer);
+		Assert.Single(Zapisnik.Sve("vibracija"));
+		igra.Dodirni("Desno");
+		Assert.Equal(SmerKretanja.Levo, igra.Smer);
+		Assert.Single(Zapisnik.Sve("vibracija"));
+		igra.Dodirni("Gore");
+		Assert.Equal(SmerKretanja.Gore, igra.Smer);
+	}
+
+	[Fact]
+	public void SmerSvajpomITapomPoredGlave()
+	{
+		Igra igra = Igra.Tema(1, kontrole: 1);
+		var centar = new Vector3(400, 240);
+		igra.Dodir(centar, centar + new Vector3(10, -100));
+		igra.Vrti(0.2f);
+		Assert.Equal(SmerKretanja.Dole, igra.Smer);
+		igra.Dodir(centar, centar + new Vector3(-100, -10));
+		igra.Vrti(0.2f);
+		Assert.Equal(SmerKretanja.Levo, igra.Smer);
+
+		igra = Igra.Tema(1, kontrole: 2);
+		Vector3 glava = igra.scena.NaEkranu(igra.scena.Glava().position);
+		igra.Dodir(glava + new Vector3(0, 60), glava + new Vector3(0, 60));
+		Assert.Equal(SmerKretanja.Gore, igra.Smer);
+		glava = igra.scena.NaEkranu(igra.scena.Glava().position);
+		igra.Dodir(glava - new Vector3(60, 0), glava - new Vector3(60, 0));
+		Assert.Equal(SmerKretanja.Levo, igra.Smer);
+	}
+
+	[Fact]
+	public void PauzaEscapeomDugmetomIPovratkomUAplikacijuPaNastavak()
+	{
+		Igra igra = Igra.Tema(1);
+		Action[] pauze = { () => igra.Kucni(KeyCode.Escape), () => igra.Dodirni("PauzaDugme"), () => { Motor.Pauza(true); Motor.Pauza(false); } };
+		foreach (Action pauza in pauze)
+		{
+			pauza();
+			var glava = igra.Glava;
+			Assert.True(igra.scena.protok.dijalozi.dijalozi[5].activeSelf);
+			igra.Vrti(1);
+			igra.Kucni(KeyCode.Escape);
+			igra.Vrti(1);
+			Assert.Equal(glava, igra.Glava);
+			Assert.True(KontrolaDijaloga.DijalogPrikazan);
+			igra.scena.protok.dijalozi.UgasiDijalog();
+			igra.Vrti(1.25f);
+			Assert.Equal(glava, igra.Glava);
+			igra.Vrti(0.1f);
+			Assert.NotEqual(glava, igra.Glava);
+		}
+	}
 }
