@@ -142,17 +142,10 @@ public class TokTest
 		Motor.Frejm(Igra.Frejm);
 		Assert.Equal(5, GameObject.Find("PauzaDugme").transform.position.x, 3);
 		Assert.Equal(new[] { -4.3f, -1.433f, 1.433f, 4.3f }, Array.ConvertAll(new[] { "Levo", "Dole", "Gore", "Desno" }, ime => (float)Math.Round(GameObject.Find(ime).transform.position.x, 3)));
-		igra.scena.protok.kontroleSve.SetActive(false);
-		foreach (int tip in new[] { 1, 2 })
-		{
-			new Igra();
-			PlayerPrefs.SetInt("tipKontrola", tip);
-			Motor.Frejm(Igra.Frejm);
-			KontrolaProtokaKrozEkrane.upaliPocetni = false;
-			Scena.Ucitaj();
-			Motor.Frejm(Igra.Frejm);
-			Assert.Equal(-5, GameObject.Find(tip == 1 ? "Svajp" : "Tap").transform.position.x, 3);
-		}
+		Igra.Tema(1, kontrole: 1);
+		Assert.Equal(-5, GameObject.Find("Svajp").transform.position.x, 3);
+		Igra.Tema(1, kontrole: 2);
+		Assert.Equal(-5, GameObject.Find("Tap").transform.position.x, 3);
 	}
 
 	[Theory]

@@ -1,4 +1,4 @@
-// Plain stand-in for Unity's engine (orthographic Camera, Ray, Physics.Raycast on BoxColliders): only what the game's scripts and example/ call.
+// Plain stand-in for Unity's engine (orthographic Camera, Ray, Physics.Raycast along the camera's forward on BoxColliders): only what the game's scripts and example/ call.
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -25,13 +25,13 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			return new Ray { origin = ScreenToWorldPoint(position), direction = Vector3.forward };
+			return new Ray { origin = ScreenToWorldPoint(position) };
 		}
 	}
 
 	public struct Ray
 	{
-		public Vector3 origin, direction;
+		public Vector3 origin;
 	}
 
 	public struct RaycastHit
