@@ -125,7 +125,8 @@ public static class Program
 			}
 			else
 			{
-				Vector3 glava = scena.NaEkranu(scena.Glava().position);
+				(int x, int y) g = scena.Glava();
+				Vector3 glava = scena.NaEkranu(scena.Polje(g.x, g.y).position);
 				Dodir(glava + pomak, glava + pomak);
 			}
 		}

@@ -64,10 +64,11 @@ public class Scena
 		protok = Objekat("KontrolaProtokaKrozEkrane", null).AddComponent<KontrolaProtokaKrozEkrane>();
 		Objekat("Komunikacija", null).AddComponent<Komunikacija>();
 		GameObject zvuci = Objekat("ZvuciSve", null);
-		zvuci.AddComponent<ZvuciSve>().zvuci = new AudioSource[10];
+		ZvuciSve zvuciSve = zvuci.AddComponent<ZvuciSve>();
+		zvuciSve.zvuci = new AudioSource[10];
 		for (int i = 0; i < 10; i++)
 		{
-			zvuci.GetComponent<ZvuciSve>().zvuci[i] = Objekat("Zvuk" + i, zvuci).AddComponent<AudioSource>();
+			zvuciSve.zvuci[i] = Objekat("Zvuk" + i, zvuci).AddComponent<AudioSource>();
 		}
 		Objekat("CoinsKontroler", null).AddComponent<CoinsKontroler>();
 		Objekat("GooglePlay", null).AddComponent<GooglePlay>();
@@ -211,19 +212,20 @@ public class Scena
 		return (TipParceta.PraznoPolje, Color.white);
 	}
 
-	public Transform Glava()
+	public (int x, int y) Glava()
 	{
 		for (int x = 0; x < Sirina; x++)
 		{
 			for (int y = 0; y < Visina; y++)
 			{
-				if (Deo(x, y).deo.ToString().StartsWith("Glava"))
+				TipParceta deo = Deo(x, y).deo;
+				if (deo >= TipParceta.GlavaDesno && deo <= TipParceta.GlavaPojedenoDole)
 				{
-					return Polje(x, y);
+					return (x, y);
 				}
 			}
 		}
-		return null;
+		return (-1, -1);
 	}
 
 	public string Skor()

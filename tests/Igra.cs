@@ -85,9 +85,7 @@ public class Igra
 
 	public static bool JeHrana(TipParceta deo) => deo >= TipParceta.Hrana && deo != TipParceta.PraznoPolje;
 
-	public static bool JeGlava(TipParceta deo) => deo >= TipParceta.GlavaDesno && deo <= TipParceta.GlavaPojedenoDole;
-
-	public (int x, int y) Glava => Nadji(JeGlava)[0];
+	public (int x, int y) Glava => scena.Glava();
 
 	public int Duzina => Nadji(deo => !JeHrana(deo) && deo != TipParceta.PraznoPolje).Count;
 

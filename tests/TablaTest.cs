@@ -237,10 +237,10 @@ public class TablaTest
 		Assert.Equal(SmerKretanja.Levo, igra.Smer);
 
 		igra = Igra.Tema(1, kontrole: 2);
-		Vector3 glava = igra.scena.NaEkranu(igra.scena.Glava().position);
+		Vector3 glava = igra.scena.NaEkranu(igra.scena.Polje(igra.Glava.x, igra.Glava.y).position);
 		igra.Dodir(glava + new Vector3(0, 60), glava + new Vector3(0, 60));
 		Assert.Equal(SmerKretanja.Gore, igra.Smer);
-		glava = igra.scena.NaEkranu(igra.scena.Glava().position);
+		glava = igra.scena.NaEkranu(igra.scena.Polje(igra.Glava.x, igra.Glava.y).position);
 		igra.Dodir(glava - new Vector3(60, 0), glava - new Vector3(60, 0));
 		Assert.Equal(SmerKretanja.Levo, igra.Smer);
 	}
