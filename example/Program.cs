@@ -12,7 +12,7 @@ public static class Program
 	static readonly string[] Ekrani = { "pocetni", "settings", "shop", "revive", "kraj", "jezik" };
 	static readonly string[] Teme = { "Tetris", "Nokia", "Steroids", "Expert" };
 	static readonly string[] Dijalozi = { "rate", "rate2", "daily", "confirm", "not enough", "pauza", "dijalog6", "credits" };
-	static Scena scena;
+	internal static Scena scena;
 	static List<Action> posleFrejma = new List<Action>();
 	static double odbrojavanjeOd = -1;
 	static bool uPauzi;
@@ -95,7 +95,7 @@ public static class Program
 		posleFrejma.Add(() => Input.Podigni(kraj));
 	}
 
-	static bool Taster(ConsoleKeyInfo k)
+	internal static bool Taster(ConsoleKeyInfo k)
 	{
 		var smerovi = new Dictionary<char, (string dugme, float x, float y)>
 		{
@@ -125,9 +125,12 @@ public static class Program
 			}
 			else
 			{
-				(int x, int y) g = scena.Glava();
-				Vector3 glava = scena.NaEkranu(scena.Polje(g.x, g.y).position);
-				Dodir(glava + pomak, glava + pomak);
+				(int x, int y) g = scena.Tema() == null ? (-1, -1) : scena.Glava();
+				if (g.x >= 0)
+				{
+					Vector3 glava = scena.NaEkranu(scena.Polje(g.x, g.y).position);
+					Dodir(glava + pomak, glava + pomak);
+				}
 			}
 		}
 		else if (c == 'p')

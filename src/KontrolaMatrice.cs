@@ -81,7 +81,7 @@ public class KontrolaMatrice : MonoBehaviour
 		PostaviObicnuHranu ();
 		OsveziSliku ();
 		if (mozeOdbrojavanje) {
-			StartCoroutine (Odbrojavanje ());
+			StartCoroutine ("Odbrojavanje");
 		}
 	}
 
@@ -315,6 +315,13 @@ public class KontrolaMatrice : MonoBehaviour
 		int randomX = UnityEngine.Random.Range (0, sirinaMatrice);
 		int randomY = UnityEngine.Random.Range (0, visinaMatrice);
 		if (dubinaRekurzije > 40) {
+			for (int i = 0; i < sirinaMatrice; i++) {
+				for (int j = 0; j < visinaMatrice; j++) {
+					if (matricaPolja [i] [j] == 0) {
+						return new int[]{ i, j };
+					}
+				}
+			}
 			return new int[]{ -1, -1 };
 		}
 		if (matricaPolja [randomX] [randomY] == 0) {
@@ -355,7 +362,7 @@ public class KontrolaMatrice : MonoBehaviour
 
 	private void UgasiSpecijalku ()
 	{
-		if (trenutnaSpecijalkaX > -1) {
+		if (trenutnaSpecijalkaX > -1 && matricaPolja [trenutnaSpecijalkaX] [trenutnaSpecijalkaY] > 71) {
 			matricaPolja [trenutnaSpecijalkaX] [trenutnaSpecijalkaY] = 0;
 			matricaPolja [trenutnaSpecijalkaX + 1] [trenutnaSpecijalkaY] = 0;
 		}
@@ -886,7 +893,7 @@ public class KontrolaMatrice : MonoBehaviour
 		}
 		sviRepovi.Insert (0, listaRepa);
 
-		if (sviRepovi.Count > 1 && sviRepovi.ElementAt (0) == sviRepovi.ElementAt (1)) {
+		if (sviRepovi.Count > 1) {
 			if (sviRepovi.Count > 20) {
 				sviRepovi.RemoveAt (sviRepovi.Count - 1);
 			}
@@ -1115,7 +1122,7 @@ public class KontrolaMatrice : MonoBehaviour
 		}
 		UgasiSpecijalku ();
 		if (mozeOdbrojavanje) {
-			StartCoroutine (Odbrojavanje ());
+			StartCoroutine ("Odbrojavanje");
 		}
 
 	}

@@ -71,7 +71,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 		NapraviPolja(sirinaMatrice, visinaMatrice);
 		PostaviObicnuHranu();
 		OsveziSliku();
-		if(mozeOdbrojavanje) StartCoroutine(Odbrojavanje());
+		if(mozeOdbrojavanje) StartCoroutine("Odbrojavanje");
 	}
 	
 	void InicijalizujMatricu(){
@@ -298,6 +298,11 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 		int random_x = Random.Range(0, sirinaMatrice), random_y = Random.Range(0, visinaMatrice);
 		dubinaRekurzije++;
 		if(dubinaRekurzije > 40){
+			for(int i=0; i<sirinaMatrice; i++){
+				for(int j=0; j<visinaMatrice; j++){
+					if(matricaPolja[i][j] == 0) return new int[]{i, j};
+				}
+			}
 			int[] tempz = new int[2];
 			tempz[0] = -1;
 			tempz[1] = -1;
@@ -327,7 +332,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 	}
 	
 	void UgasiSpecijalku(){
-		if(trenutnaSpecijalkaX > -1 && specijalkaAktivna){
+		if(trenutnaSpecijalkaX > -1 && specijalkaAktivna && matricaPolja[trenutnaSpecijalkaX][trenutnaSpecijalkaY] > 71){
 			matricaPolja[trenutnaSpecijalkaX][trenutnaSpecijalkaY] = 0;
 		}
 		brojKorakaSpecijalka = -1;
@@ -791,7 +796,6 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 		}
 		sviRepovi.Insert(0, temmRep);
 		
-		if(sviRepovi.Count > 1 && sviRepovi.ElementAt(0) == sviRepovi.ElementAt(1) && sviRepovi.Count > 20) sviRepovi.RemoveAt(sviRepovi.Count-1);
 	}
 	
 	void Poginuo(){
@@ -825,7 +829,10 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 				
 				if(brojkaHrane < 0)
 					PomeriRep();
-				else  bojeRepova.Insert(0, trenutnaBoja);
+				else{
+					bojeRepova.Insert(0, trenutnaBoja);
+					sviRepovi.Insert(0, tail.ToList());
+				}
 				
 				PodesiSledecePolje(pozicijaGlaveX, pozicijaGlaveY, smerKretanja);
 				PodesiPoljeIzaGlave(praznoPolje_x, praznoPolje_y);
@@ -903,6 +910,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 							PomeriRep();
 							PomeriRep();
 							PomeriRep();
+							sviRepovi.RemoveRange(0, 3);
 							trenutnaDuzina-=3;
 						}
 					}
@@ -911,6 +919,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 						PomeriRep();
 						PomeriRep();
 						PomeriRep();
+						sviRepovi.RemoveRange(0, 3);
 						trenutnaDuzina-=3;
 					}
 					
@@ -971,6 +980,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 				}
 				matriceStanja.Insert(0, tempMat);
 				if(matriceStanja.Count > 20) matriceStanja.RemoveAt(matriceStanja.Count-1);
+				if(sviRepovi.Count > 20) sviRepovi.RemoveAt(sviRepovi.Count-1);
 				
 				if(naSamrti) StartCoroutine("PozoviMove", 0.3f);
 				else if(prethodnoKliknuo) StartCoroutine("PozoviMove", brzinaZmije + 0.06f);
@@ -1062,7 +1072,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 			}
 		}
 		UgasiSpecijalku();
-		if(mozeOdbrojavanje) StartCoroutine(Odbrojavanje());
+		if(mozeOdbrojavanje) StartCoroutine("Odbrojavanje");
 	}
 	
 	void NadjiRep(){

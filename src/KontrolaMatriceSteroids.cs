@@ -77,7 +77,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 		OsveziSliku();
 
 		if (mozeOdbrojavanje) {
-			StartCoroutine (Odbrojavanje());
+			StartCoroutine ("Odbrojavanje");
 		}
 	}
 
@@ -304,6 +304,13 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 		int y = UnityEngine.Random.Range (0, visinaMatrice);
 		dubinaRekurzije++;		
 		if (dubinaRekurzije > 40) {
+			for (int i = 0; i < sirinaMatrice; i++) {
+				for (int j = 0; j < visinaMatrice; j++) {
+					if (matricaPolja [i] [j] == 0) {
+						return new int[] { i, j };
+					}
+				}
+			}
 			int[] povratn = new int[2];
 			povratn [0] = -1;
 			povratn [1] = -1;
@@ -836,7 +843,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 			tailInvertovano.Insert (0, tail.ElementAt (tail.Count - 1 - i));
 		}
 		sviRepovi.Insert (0, tailInvertovano);
-		if (sviRepovi.Count > 1 && sviRepovi.ElementAt (0) == sviRepovi.ElementAt (1) && sviRepovi.Count > 20) {
+		if (sviRepovi.Count > 20) {
 			sviRepovi.RemoveAt (sviRepovi.Count - 1);
 		}
 		
@@ -1076,7 +1083,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 		}
 
 		if (mozeOdbrojavanje) {
-			StartCoroutine (Odbrojavanje());
+			StartCoroutine ("Odbrojavanje");
 		}
 	}
 

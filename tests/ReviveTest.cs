@@ -64,4 +64,24 @@ public class ReviveTest
 		Assert.Equal(new[] { "DostigaoVelicinu10" }, Zapisnik.Sve("dostignuce"));
 		Assert.Equal(50, igra.Novcici);
 	}
+
+	[Theory]
+	[InlineData(3)]
+	[InlineData(11)]
+	public void ExpertOzivljenPosleDuzegIliKracegRepaZadrziDuzinu(int seme)
+	{
+		Igra igra = Igra.Tema(3, seme);
+		igra.Pojedi(5, deo => deo == TipParceta.Hrana);
+		igra.Pojedi(1, deo => deo > TipParceta.Hrana && deo <= TipParceta.HranaSpec3Levo);
+		igra.Vrti(0.3f);
+		igra.Ugrizi();
+		igra.Dodirni("YesDugme");
+		igra.Vrti(2.8f);
+		int duzina = igra.Duzina;
+		for (int korak = 0; korak < 12; korak++)
+		{
+			igra.Vrti(0.2f);
+			Assert.Equal(duzina, igra.Duzina);
+		}
+	}
 }

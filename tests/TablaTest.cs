@@ -227,6 +227,12 @@ public class TablaTest
 	[Fact]
 	public void SmerSvajpomITapomPoredGlave()
 	{
+		var pocetni = new Igra();
+		PlayerPrefs.SetInt("tipKontrola", 2);
+		pocetni.Vrti(2.5f);
+		Program.scena = pocetni.scena;
+		Assert.True(Program.Taster(new ConsoleKeyInfo('w', ConsoleKey.W, false, false, false)));
+
 		Igra igra = Igra.Tema(1, kontrole: 1);
 		var centar = new Vector3(400, 240);
 		igra.Dodir(centar, centar + new Vector3(10, -100));
@@ -260,6 +266,37 @@ public class TablaTest
 			igra.Vrti(1);
 			Assert.Equal(glava, igra.Glava);
 			Assert.True(KontrolaDijaloga.DijalogPrikazan);
+			igra.scena.protok.dijalozi.UgasiDijalog();
+			igra.Vrti(1.25f);
+			Assert.Equal(glava, igra.Glava);
+			igra.Vrti(0.1f);
+			Assert.NotEqual(glava, igra.Glava);
+		}
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(3)]
+	public void PauzaZaVremeOdbrojavanjaIPosleOzivljavanjaCekaNastavak(int tema)
+	{
+		var igra = new Igra();
+		igra.Vrti(2.5f);
+		igra.scena.pocetni.IzaberiTemu(tema);
+		igra.Vrti(0.5f);
+		for (int put = 0; put < 2; put++)
+		{
+			if (put == 1)
+			{
+				igra.Ugrizi();
+				igra.Dodirni("YesDugme");
+				igra.Vrti(1.4f);
+			}
+			igra.Kucni(KeyCode.Escape);
+			Assert.True(igra.scena.protok.dijalozi.dijalozi[5].activeSelf);
+			Assert.False(igra.scena.protok.teme[tema].transform.GetChild(1).gameObject.activeSelf);
+			var glava = igra.Glava;
+			igra.Vrti(2);
+			Assert.Equal(glava, igra.Glava);
 			igra.scena.protok.dijalozi.UgasiDijalog();
 			igra.Vrti(1.25f);
 			Assert.Equal(glava, igra.Glava);
