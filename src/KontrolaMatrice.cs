@@ -136,30 +136,30 @@ public class KontrolaMatrice : MonoBehaviour
 		}
 
 
-		int centrala = (int)sirinaMatrice/2;
-		int reda = (int)visinaMatrice / 2 + 2;
-		matricaPolja [centrala] [reda] = 1; // pozicija glave na desno
-		pozicijaGlaveX = centrala;
-		pozicijaGlaveY = reda;
-		matricaPolja [centrala - 1] [reda] = 21; // normalna pozicija na desno
-		matricaPolja [centrala - 2] [reda] = 21; // normalna pozicija na desno
-		matricaPolja [centrala - 3] [reda] = 21; // normalna pozicija na desno
-		matricaPolja [centrala - 4] [reda] = 21; // normalna pozicija na desno
+		int sredinaMatriceX = sirinaMatrice / 2;
+		int sredinaMatriceY = visinaMatrice / 2 + 2;
+		matricaPolja [sredinaMatriceX] [sredinaMatriceY] = 1; // pozicija glave na desno
+		pozicijaGlaveX = sredinaMatriceX;
+		pozicijaGlaveY = sredinaMatriceY;
+		matricaPolja [sredinaMatriceX - 1] [sredinaMatriceY] = 21; // normalna pozicija na desno
+		matricaPolja [sredinaMatriceX - 2] [sredinaMatriceY] = 21; // normalna pozicija na desno
+		matricaPolja [sredinaMatriceX - 3] [sredinaMatriceY] = 21; // normalna pozicija na desno
+		matricaPolja [sredinaMatriceX - 4] [sredinaMatriceY] = 21; // normalna pozicija na desno
 
 		poljeMatrice pm;
 		pm = new poljeMatrice ();
-		pm.y = reda;
-		pm.x = centrala - 5;
+		pm.y = sredinaMatriceY;
+		pm.x = sredinaMatriceX - 5;
 		tail.Insert (0,pm);
-		pm.x = centrala - 4;
+		pm.x = sredinaMatriceX - 4;
 		tail.Insert (0,pm);
-		pm.x = centrala - 3;
+		pm.x = sredinaMatriceX - 3;
 		tail.Insert (0,pm);
-		pm.x = centrala - 2;
+		pm.x = sredinaMatriceX - 2;
 		tail.Insert (0,pm);
-		pm.x = centrala - 1;
+		pm.x = sredinaMatriceX - 1;
 		tail.Insert (0,pm);
-		matricaPolja [centrala - 5] [reda] = 11; // pozicija repa na desno
+		matricaPolja [sredinaMatriceX - 5] [sredinaMatriceY] = 11; // pozicija repa na desno
 		for (int i = 0; i < sirinaMatrice; i++) {
 			for (int j = 0; j < visinaMatrice; j++) {
 				prethodnamatricaPolja [i] [j] = 0;
@@ -351,9 +351,8 @@ public class KontrolaMatrice : MonoBehaviour
 			brzinaZmije -= 0.005f;
 		}
 		
-		int[] privremenaPolja = new int[2];
 		dubinaRekurzije = 0;
-		privremenaPolja = NadjiPraznoPolje ();
+		int[] privremenaPolja = NadjiPraznoPolje ();
 		if (privremenaPolja [0] != -1) {
 			matricaPolja [privremenaPolja [0]] [privremenaPolja [1]] = 71;
 		}
@@ -378,8 +377,7 @@ public class KontrolaMatrice : MonoBehaviour
 		trenutnaSpecijalkaX = -1;
 		trenutnaSpecijalkaY = -1;
 		dubinaRekurzije = 0;
-		int[] privremenaPolja = new int[2];
-		privremenaPolja = NadjiDvaPraznaPolja ();
+		int[] privremenaPolja = NadjiDvaPraznaPolja ();
 		if (privremenaPolja [0] != -1) {
 			pojeoTrenutnuSpecijalku=false;
 			specijalkaAktivna = true;
@@ -802,9 +800,9 @@ public class KontrolaMatrice : MonoBehaviour
 
 	private void PodesiPoljeIzaGlave (int x, int y)
 	{
-		int a = 0;
+		int dodatakPojedeno = 0;
 		if (pojeoUPrethodnomKoraku) {
-			a = 20;
+			dodatakPojedeno = 20;
 		}
 		if (smerKretanja == prethodniSmerKretanja) {
 			if (smerKretanja == SmerKretanja.Desno) {
@@ -844,7 +842,7 @@ public class KontrolaMatrice : MonoBehaviour
 				}
 			} 
 		}
-		matricaPolja [x] [y] += a;
+		matricaPolja [x] [y] += dodatakPojedeno;
 	}
 
 	private void PomeriRep ()
@@ -893,10 +891,8 @@ public class KontrolaMatrice : MonoBehaviour
 		}
 		sviRepovi.Insert (0, listaRepa);
 
-		if (sviRepovi.Count > 1) {
-			if (sviRepovi.Count > 20) {
-				sviRepovi.RemoveAt (sviRepovi.Count - 1);
-			}
+		if (sviRepovi.Count > 20) {
+			sviRepovi.RemoveAt (sviRepovi.Count - 1);
 		}
 
 	}
@@ -909,18 +905,18 @@ public class KontrolaMatrice : MonoBehaviour
 		GameObject.Find("Komunikacija").SendMessage("VibrirajGameOver");
 	
 	}
-	private void Move (string lok)
+	private void Move (string odakle)
 	{
 		
 		if (zabraniMove) {
 			return;
 		}
 		StopCoroutine ("PozoviMove");
-		bool daLiKraj = false;
+		bool pojeo = false;
 		int promenjenoX = pozicijaGlaveX;
 		int promenjenoY = pozicijaGlaveY;
-		int vrednostSledecegQuarda = ProveriSledecePolje (pozicijaGlaveX, pozicijaGlaveY, smerKretanja);
-		if (vrednostSledecegQuarda == 0 || (vrednostSledecegQuarda > 10 && vrednostSledecegQuarda < 20 && !pojeoUPrethodnomKoraku)) {
+		int vrednostSledecegPolja = ProveriSledecePolje (pozicijaGlaveX, pozicijaGlaveY, smerKretanja);
+		if (vrednostSledecegPolja == 0 || (vrednostSledecegPolja > 10 && vrednostSledecegPolja < 20 && !pojeoUPrethodnomKoraku)) {
 			naSamrti = false;
 			poljeMatrice pm;
 			pm = new poljeMatrice ();
@@ -938,7 +934,7 @@ public class KontrolaMatrice : MonoBehaviour
 					UgasiSpecijalku ();
 				}
 			}
-		} else if (vrednostSledecegQuarda < 71) {
+		} else if (vrednostSledecegPolja < 71) {
 			if (naSamrti) {
 				krajIgre = true;
 				GameObject.Find("GooglePlay").SendMessage("PojeoJeRep");
@@ -952,7 +948,7 @@ public class KontrolaMatrice : MonoBehaviour
 				sviRepovi.Insert (0, listaRepa);
 			}
 
-		} else if (vrednostSledecegQuarda < 90) {
+		} else if (vrednostSledecegPolja < 90) {
 			naSamrti = false;
 			trenutnaDuzina++;
 			PodesiSledecePolje (pozicijaGlaveX, pozicijaGlaveY, smerKretanja);
@@ -966,8 +962,8 @@ public class KontrolaMatrice : MonoBehaviour
 					GameObject.Find("GooglePlay").SendMessage("DostigaoVelicinu30");
 				}
 			}
-			if (vrednostSledecegQuarda != 71) {
-				if (vrednostSledecegQuarda % 2 == 0) {
+			if (vrednostSledecegPolja != 71) {
+				if (vrednostSledecegPolja % 2 == 0) {
 					matricaPolja[pozicijaGlaveX+1][pozicijaGlaveY] = 0;
 				} else {
 					matricaPolja[pozicijaGlaveX-1][pozicijaGlaveY] = 0;
@@ -999,8 +995,8 @@ public class KontrolaMatrice : MonoBehaviour
 				listaRepa.Insert (0, tail.ElementAt (tail.Count - 1 - i));
 			}
 			sviRepovi.Insert (0, listaRepa);			
-			daLiKraj = true;
-			if(vrednostSledecegQuarda == 71)
+			pojeo = true;
+			if(vrednostSledecegPolja == 71)
 			{
 				brojPojedenih++;
 				if(brojPojedenih %5 == 0 && brojPojedenih<300)
@@ -1016,7 +1012,7 @@ public class KontrolaMatrice : MonoBehaviour
 		if (!naSamrti) {
 			prethodniSmerKretanja = smerKretanja;
 		}
-		pojeoUPrethodnomKoraku = daLiKraj;
+		pojeoUPrethodnomKoraku = pojeo;
 		OsveziSliku ();
 		
 		if (!krajIgre) {
@@ -1105,8 +1101,7 @@ public class KontrolaMatrice : MonoBehaviour
 		}
 		prethodniSmerKretanja = smerKretanja;
 		tail.RemoveRange (0, tail.Count);
-		List<poljeMatrice> privremeniRep = new List<poljeMatrice> ();
-		privremeniRep = sviRepovi.ElementAt (matriceStanja.Count - 1);
+		List<poljeMatrice> privremeniRep = sviRepovi.ElementAt (matriceStanja.Count - 1);
 		for (int pr = 0; pr < privremeniRep.Count; pr++) {
 			tail.Insert (0, privremeniRep.ElementAt (privremeniRep.Count - 1 - pr));
 		}
