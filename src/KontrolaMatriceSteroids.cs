@@ -132,18 +132,18 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 			}
 		}
 
-		int[][] a = new int[sirinaMatrice][];
+		int[][] privremenaMatrica = new int[sirinaMatrice][];
 		for (int i = 0; i < sirinaMatrice; i++) {
-			a[i] = new int[visinaMatrice];
+			privremenaMatrica[i] = new int[visinaMatrice];
 		}
 
 		for (int i = 0; i < sirinaMatrice; i++) {
 			for (int j = 0; j < visinaMatrice; j++) {
-				a [i][j] = matricaPolja [i][j];
+				privremenaMatrica [i][j] = matricaPolja [i][j];
 			}
 		}
 		for (int i = 0; i < 20; i++) {
-			matriceStanja.Insert (0, a);
+			matriceStanja.Insert (0, privremenaMatrica);
 		}
 
 		List<poljeMatrice> tailInvertovano = new List<poljeMatrice> ();
@@ -168,9 +168,9 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 
 		for (int i = 0; i < sirina; i++) {
 			for (int j = 0; j < visina; j++) {
-				GameObject temp = Instantiate (parceTablePrefab, new Vector3(pocetnaX + i * 0.2445f, pocetnaY + j * 0.2445f, (float)0), Quaternion.identity) as GameObject;
-				matricaObjekata [i] [j] = temp.transform;
-				temp.transform.parent = drzacTable;
+				GameObject parce = Instantiate (parceTablePrefab, new Vector3(pocetnaX + i * 0.2445f, pocetnaY + j * 0.2445f, 0), Quaternion.identity) as GameObject;
+				matricaObjekata [i] [j] = parce.transform;
+				parce.transform.parent = drzacTable;
 			}
 		}
 	}
@@ -311,18 +311,11 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 					}
 				}
 			}
-			int[] povratn = new int[2];
-			povratn [0] = -1;
-			povratn [1] = -1;
-			return povratn;
+			return new int[] { -1, -1 };
 		}
 
 		if (matricaPolja [x] [y] == 0) {
-
-			int[] povratn = new int[2];
-			povratn [0] = x;
-			povratn [1] = y;
-			return povratn;
+			return new int[] { x, y };
 		} else {
 			return NadjiPraznoPolje();
 		}
@@ -333,9 +326,8 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 			brzinaZmije -= 0.005f;
 		}
 
-		int[] koordinatePraznogPolja = new int[2];
         dubinaRekurzije = 0;
-		koordinatePraznogPolja = NadjiPraznoPolje ();
+		int[] koordinatePraznogPolja = NadjiPraznoPolje ();
 		if (koordinatePraznogPolja[0] != -1) {
 			matricaPolja [koordinatePraznogPolja [0]] [koordinatePraznogPolja [1]] = UnityEngine.Random.Range (71, 74);
 		}
@@ -449,9 +441,6 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 					}
 				}
 			}
-			else if (Input.GetTouch (i).phase == TouchPhase.Ended) {
-
-			}
 		}
 		if (Input.GetMouseButtonUp (0)) {
 			if (!krajIgre) {
@@ -468,11 +457,11 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 	}
 
 	void OdigrajRandom () {
-		float a = -0.2345f * (float)sirinaMatrice / 2 + 0.0577F + 0.0577f;
-		float b = -0.2345f * (float)visinaMatrice / 2;
-		b += 1.8748f;
+		float xPocetak = -0.2345f * sirinaMatrice / 2 + 0.0577f + 0.0577f;
+		float yPocetak = -0.2345f * visinaMatrice / 2;
+		yPocetak += 1.8748f;
 
-		Vector3 pocetnaPozicijaGlave = new Vector3 (a + pozicijaGlaveX * 0.2345f, b + pozicijaGlaveY * 0.2344f, (float)0);
+		Vector3 pocetnaPozicijaGlave = new Vector3 (xPocetak + pozicijaGlaveX * 0.2345f, yPocetak + pozicijaGlaveY * 0.2344f, 0);
 		Vector3 novaPozPrstaUZemljinimKoordinatama = HudCamera.ScreenToWorldPoint (pocetnaPozicijaMis);
 		if (smerKretanja == SmerKretanja.Levo || smerKretanja == SmerKretanja.Desno) {
 			if (novaPozPrstaUZemljinimKoordinatama.y > pocetnaPozicijaGlave.y) {
@@ -658,7 +647,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 
 	string RaycastFunct2DCamera(Vector3 tach) {
 		RaycastHit hit;
-		Ray ray = HudCamera.ScreenPointToRay (tach + Vector3.forward * (float)4.71);
+		Ray ray = HudCamera.ScreenPointToRay (tach + Vector3.forward * 4.71f);
 		if (Physics.Raycast (ray, out hit, 30f)) {
 			return hit.transform.name;
 		}
@@ -732,10 +721,10 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 	}
 
 	void PodesiPoljeIzaGlave(int x, int y) {
-		int proveriColor = 0;
+		int dodatakPojedeno = 0;
 
 		if (pojeoUPrethodnomKoraku) {
-			proveriColor = 20;
+			dodatakPojedeno = 20;
 		}
 
 		if (smerKretanja == prethodniSmerKretanja) {
@@ -787,7 +776,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 			}
 		}
 
-		matricaPolja [x] [y] += proveriColor;
+		matricaPolja [x] [y] += dodatakPojedeno;
 	}
 
 	void PomeriRep() {
@@ -795,36 +784,36 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 
 		poljeMatrice poljeIzaRepa = tail.ElementAt (tail.Count - 2);
 
-		int temp = matricaPolja [poljeRepa.x] [poljeRepa.y];
+		int vrednostRepa = matricaPolja [poljeRepa.x] [poljeRepa.y];
 		matricaPolja [poljeRepa.x] [poljeRepa.y] = 0;
-		int temp2 = matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y];
+		int vrednostIzaRepa = matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y];
 
-		if (temp2 == 31 || temp2 == 51) {
-			if (temp == 12) {
+		if (vrednostIzaRepa == 31 || vrednostIzaRepa == 51) {
+			if (vrednostRepa == 12) {
 				matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y] = 14;
 			}
 			else {
 				matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y] = 11;
 			}
 		}
-		else if (temp2 == 32 || temp2 == 52) {
-			if (temp == 12) {
+		else if (vrednostIzaRepa == 32 || vrednostIzaRepa == 52) {
+			if (vrednostRepa == 12) {
 				matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y] = 13;
 			}
 			else {
 				matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y] = 11;
 			}
 		}
-		else if (temp2 == 33 || temp2 == 53) {
-			if (temp == 11) {
+		else if (vrednostIzaRepa == 33 || vrednostIzaRepa == 53) {
+			if (vrednostRepa == 11) {
 				matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y] = 14;
 			}
 			else {
 				matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y] = 12;
 			}
 		}
-		else if (temp2 == 34 || temp2 == 54) {
-			if (temp == 11) {
+		else if (vrednostIzaRepa == 34 || vrednostIzaRepa == 54) {
+			if (vrednostRepa == 11) {
 				matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y] = 13;
 			}
 			else {
@@ -832,8 +821,8 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 			}
 		}
 		else {
-			int temp3 = temp2 % 10;  //deli se modulo 10 radi dobijanja osnovne vrednosti stanja 21, 31 ili 41 bi ocekivali da izadje 1 pri delatu modulo 10
-			matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y] = (temp3 + 10);
+			int ostatak = vrednostIzaRepa % 10;  //deli se modulo 10 radi dobijanja osnovne vrednosti stanja 21, 31 ili 41 bi ocekivali da izadje 1 pri delatu modulo 10
+			matricaPolja [poljeIzaRepa.x] [poljeIzaRepa.y] = (ostatak + 10);
 		}
 
 		tail.RemoveAt (tail.Count - 1);
@@ -859,7 +848,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 	void Move(string odakle) {
 		if (!zabraniMove) {
 			StopCoroutine ("PozoviMove");
-			bool probao = false;
+			bool pojeo = false;
 
 			int pocetnaXG = pozicijaGlaveX;    //radi kopiranja ako se desi greska
 			int pocetnaYG = pozicijaGlaveY;
@@ -896,7 +885,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
                 trenutnaDuzina++;
                 PodesiSledecePolje(pozicijaGlaveX, pozicijaGlaveY, smerKretanja);
 
-				probao = true;
+				pojeo = true;
 				brojSvihPojedenih++;
 
                 if (brojSvihPojedenih % 10 == 0) {
@@ -954,7 +943,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 				prethodniSmerKretanja = smerKretanja;
 			}
 
-			pojeoUPrethodnomKoraku = probao;
+			pojeoUPrethodnomKoraku = pojeo;
 
 			OsveziSliku ();
 
@@ -962,27 +951,25 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 
 
 			if (!krajIgre) {
-				int[][] a = new int[sirinaMatrice][];
+				int[][] privremenaMatrica = new int[sirinaMatrice][];
 				for (int i = 0; i < sirinaMatrice; i++) {
-					a [i] = new int[visinaMatrice];
+					privremenaMatrica [i] = new int[visinaMatrice];
 				}
 
 				for (int i = 0; i < sirinaMatrice; i++) {
 					for (int j = 0; j < visinaMatrice; j++) {
-						a [i][j] = matricaPolja [i][j];
+						privremenaMatrica [i][j] = matricaPolja [i][j];
 					}
 				}
-				matriceStanja.Insert (0, a);
-				if (matriceStanja.Count > 1 && matriceStanja.ElementAt (0) == matriceStanja.ElementAt (1)) {
-				}
+				matriceStanja.Insert (0, privremenaMatrica);
 				if (matriceStanja.Count > 20) {
 					matriceStanja.RemoveAt (matriceStanja.Count - 1);
 				}
 				if (naSamrti) {
-					StartCoroutine ("PozoviMove", (float)0.3);
+					StartCoroutine ("PozoviMove", 0.3f);
 				}
 				else if (prethodnoKliknuo) {
-					StartCoroutine ("PozoviMove", brzinaZmije + (float)0.06);
+					StartCoroutine ("PozoviMove", brzinaZmije + 0.06f);
 				}
 				else {
 					StartCoroutine ("PozoviMove", brzinaZmije);
@@ -998,7 +985,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 
 	IEnumerator VracanjeZmije() {
 		for (int i = 0; i < matriceStanja.Count; i++) {
-			yield return new WaitForSeconds ((float)0.05);
+			yield return new WaitForSeconds (0.05f);
 			matricaPolja = matriceStanja.ElementAt (i);
 			OsveziSliku ();
 		}
@@ -1016,7 +1003,7 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 			PostaviObicnuHranu ();
 		}
 
-		yield return new WaitForSeconds ((float)0.3);
+		yield return new WaitForSeconds (0.3f);
 		Ozivi ();
 	}
 
@@ -1060,16 +1047,12 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 		prethodniSmerKretanja = smerKretanja;
 
 		tail.RemoveRange (0, tail.Count);
-		List<poljeMatrice> repNovi = new List<poljeMatrice> ();
-		repNovi = sviRepovi.ElementAt (matriceStanja.Count - 1);
+		List<poljeMatrice> repNovi = sviRepovi.ElementAt (matriceStanja.Count - 1);
 		for (int i = 0; i < repNovi.Count; i++) {
 			tail.Insert (0, repNovi.ElementAt (repNovi.Count - 1 - i));
 		}
 		sviRepovi.RemoveRange (0, sviRepovi.Count);
 		matriceStanja.RemoveRange (0, matriceStanja.Count);
-
-		for (int i = 0; i < tail.Count; i++) {
-		}
 
 		krajIgre = false;
 		naSamrti = false;
@@ -1097,9 +1080,6 @@ public class KontrolaMatriceSteroids : MonoBehaviour {
 		}
 
 		PronadjiJedanDeo (pozicijaGlaveX, pozicijaGlaveY);
-
-		for (int i = 0; i < tail.Count; i++) {
-		}
 	}
 
 	bool ProveriDaLiPostojiPolje(int x, int y, int smer) {
