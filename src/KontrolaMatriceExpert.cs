@@ -102,18 +102,18 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 		matricaPolja[sredinaRedaIKolone_x-3][sredinaRedaIKolone_y] = 21;
 		matricaPolja[sredinaRedaIKolone_x-4][sredinaRedaIKolone_y] = 21;
 		
-		poljeMatrice temp = new poljeMatrice();
-		temp.y = sredinaRedaIKolone_y;
-		temp.x = sredinaRedaIKolone_x-5;
-		tail.Insert(0, temp);
-		temp.x = sredinaRedaIKolone_x-4;
-		tail.Insert(0, temp);
-		temp.x = sredinaRedaIKolone_x-3;
-		tail.Insert(0, temp);
-		temp.x = sredinaRedaIKolone_x-2;
-		tail.Insert(0, temp);
-		temp.x = sredinaRedaIKolone_x-1;
-		tail.Insert(0, temp);
+		poljeMatrice repElem = new poljeMatrice();
+		repElem.y = sredinaRedaIKolone_y;
+		repElem.x = sredinaRedaIKolone_x-5;
+		tail.Insert(0, repElem);
+		repElem.x = sredinaRedaIKolone_x-4;
+		tail.Insert(0, repElem);
+		repElem.x = sredinaRedaIKolone_x-3;
+		tail.Insert(0, repElem);
+		repElem.x = sredinaRedaIKolone_x-2;
+		tail.Insert(0, repElem);
+		repElem.x = sredinaRedaIKolone_x-1;
+		tail.Insert(0, repElem);
 		
 		bojeRepova.Insert(0, Random.Range(0,10));
 		bojeRepova.Insert(0, Random.Range(0,10));
@@ -129,24 +129,24 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 			}
 		}
 		
-		int[][] tempMat = new int[sirinaMatrice][];
+		int[][] privremenaMatrica = new int[sirinaMatrice][];
 		for(int i=0; i<sirinaMatrice; i++){
-			tempMat[i] = new int[visinaMatrice];
+			privremenaMatrica[i] = new int[visinaMatrice];
 		}
 		for(int i=0; i<sirinaMatrice; i++){
 			for(int j=0; j<visinaMatrice; j++){
-				tempMat[i][j] = matricaPolja[i][j];
+				privremenaMatrica[i][j] = matricaPolja[i][j];
 			}
 		}
 		for(int i=0; i<20; i++)
-			matriceStanja.Insert(0, tempMat);
+			matriceStanja.Insert(0, privremenaMatrica);
 		
-		List<poljeMatrice> temmRep = new List<poljeMatrice>();
+		List<poljeMatrice> privremeniRep = new List<poljeMatrice>();
 		for(int i=0; i<tail.Count; i++){
-			temmRep.Insert(0, tail.ElementAt(tail.Count-1-i));
+			privremeniRep.Insert(0, tail.ElementAt(tail.Count-1-i));
 		}
 		for(int i=0; i<20; i++)
-			sviRepovi.Insert(0, temmRep);
+			sviRepovi.Insert(0, privremeniRep);
 	}
 	
 	void NapraviPolja(int sirina, int visina){
@@ -303,16 +303,10 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 					if(matricaPolja[i][j] == 0) return new int[]{i, j};
 				}
 			}
-			int[] tempz = new int[2];
-			tempz[0] = -1;
-			tempz[1] = -1;
-			return tempz;
+			return new int[]{-1, -1};
 		}
 		if(matricaPolja[random_x][random_y] == 0){
-			int[] temp = new int[2];
-			temp[0] = random_x;
-			temp[1] = random_y;
-			return temp;
+			return new int[]{random_x, random_y};
 		}
 		return NadjiPraznoPolje();
 	}
@@ -322,12 +316,11 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 			brzinaZmije -= 0.005f;
 			pravaBrzina -= 0.005f;
 		}
-		int[] temp = new int[2];
 		dubinaRekurzije =0;
-		temp = NadjiPraznoPolje();
-		if(temp[0] != -1){
+		int[] koordinatePraznogPolja = NadjiPraznoPolje();
+		if(koordinatePraznogPolja[0] != -1){
 			trenutnaBoja = Random.Range(0,10);
-			matricaPolja[temp[0]][temp[1]] = 71;
+			matricaPolja[koordinatePraznogPolja[0]][koordinatePraznogPolja[1]] = 71;
 		}
 	}
 	
@@ -347,15 +340,14 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 		trenutnaSpecijalkaX = -1;
 		trenutnaSpecijalkaY = -1;
 		dubinaRekurzije =0;
-		int[] temp = new int[2];
-		temp = NadjiPraznoPolje();
-		if(temp[0] != -1){
+		int[] koordinatePraznogPolja = NadjiPraznoPolje();
+		if(koordinatePraznogPolja[0] != -1){
 			pojeoTrenutnuSpecijalku = false;
 			specijalkaAktivna = true;
 			int random = Random.Range(0,5);
-			matricaPolja[temp[0]][temp[1]] = 72+random;
-			trenutnaSpecijalkaX = temp[0];
-			trenutnaSpecijalkaY = temp[1];
+			matricaPolja[koordinatePraznogPolja[0]][koordinatePraznogPolja[1]] = 72+random;
+			trenutnaSpecijalkaX = koordinatePraznogPolja[0];
+			trenutnaSpecijalkaY = koordinatePraznogPolja[1];
 			brojKorakaSpecijalka = 25;
 			PostaviBrojZaSpecijalku(brojKorakaSpecijalka);
 			kontrolaSpec.UkljuciDete(random);
@@ -665,31 +657,31 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 	}
 	
 	void PodesiSledecePolje(int x, int y, SmerKretanja  smer){
-		int temp = 0;
+		int vrednostGlave = 0;
 		if(smer == SmerKretanja.Desno){
-			temp = 1;
+			vrednostGlave = 1;
 			x = x + 1;
 			if(x>= sirinaMatrice) x =0;
 		}
 		else if(smer == SmerKretanja.Levo){
-			temp = 2;
+			vrednostGlave = 2;
 			x = x - 1;
 			if(x == -1) x = sirinaMatrice - 1;
 		}
 		else if(smer == SmerKretanja.Gore){
-			temp = 3;
+			vrednostGlave = 3;
 			y = y + 1;
 			if(y>= visinaMatrice) y =0;
 		}
 		else if(smer == SmerKretanja.Dole){
-			temp = 4;
+			vrednostGlave = 4;
 			y = y - 1;
 			if(y == -1) y = visinaMatrice - 1;
 		}
 		
-		if(ProveriSledecePolje(x,y,smer) > 70) temp+=60;
+		if(ProveriSledecePolje(x,y,smer) > 70) vrednostGlave+=60;
 		
-		matricaPolja[x][y] = temp;
+		matricaPolja[x][y] = vrednostGlave;
 		pozicijaGlaveX = x;
 		pozicijaGlaveY = y;
 	}
@@ -715,8 +707,8 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 	}
 	
 	void PodesiPoljeIzaGlave(int x, int y){
-		int temperatura = 0;
-		if(pojeoUPrethodnomKoraku) temperatura = 20;
+		int dodatakPojedeno = 0;
+		if(pojeoUPrethodnomKoraku) dodatakPojedeno = 20;
 		if(smerKretanja == prethodniSmerKretanja){
 			if(smerKretanja == SmerKretanja.Desno)
 				matricaPolja[x][y] = 21;
@@ -754,7 +746,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 					matricaPolja[x][y] = 31;
 			}
 		}
-		matricaPolja[x][y] += temperatura;
+		matricaPolja[x][y] += dodatakPojedeno;
 	}
 	
 	private void PomeriRep(){
@@ -763,7 +755,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 		int zadnjiVrednost = matricaPolja[zadnji.x][zadnji.y];
 		matricaPolja[zadnji.x][zadnji.y] = 0;
 		int predzadVrednost = matricaPolja[predzadnji.x][predzadnji.y];
-		int bojaZaSkloniti = predzadVrednost%10;
+		int ostatak = predzadVrednost%10;
 		
 		if(predzadVrednost == 31 || predzadVrednost == 51){ // koji je prethodno pojeo
 			if(zadnjiVrednost == 12)
@@ -786,15 +778,15 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 			else matricaPolja[predzadnji.x][predzadnji.y] = 12;
 		}
 		else{
-			matricaPolja[predzadnji.x][predzadnji.y] = bojaZaSkloniti+10;
+			matricaPolja[predzadnji.x][predzadnji.y] = ostatak+10;
 		}
 		tail.RemoveAt(tail.Count -1);
 		
-		List<poljeMatrice> temmRep = new List<poljeMatrice>();
+		List<poljeMatrice> privremeniRep = new List<poljeMatrice>();
 		for(int i=0; i<tail.Count; i++){
-			temmRep.Insert(0, tail.ElementAt(tail.Count-1-i));
+			privremeniRep.Insert(0, tail.ElementAt(tail.Count-1-i));
 		}
-		sviRepovi.Insert(0, temmRep);
+		sviRepovi.Insert(0, privremeniRep);
 		
 	}
 	
@@ -809,21 +801,21 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 		brzinaZmije = pravaBrzina;
 	}
 	
-	void Move(string lok){
+	void Move(string odakle){
 		if(!zabraniMove){
 			StopCoroutine("PozoviMove");
 			bool pojeo = false;
-			int praznoPolje_x = pozicijaGlaveX;
-			int praznoPolje_y = pozicijaGlaveY;
+			int promenjenoX = pozicijaGlaveX;
+			int promenjenoY = pozicijaGlaveY;
 			int pogledajVrednostSledecePolje = ProveriSledecePolje(pozicijaGlaveX, pozicijaGlaveY, smerKretanja);
 			
 			if(pogledajVrednostSledecePolje == 0 || (pogledajVrednostSledecePolje>10 && pogledajVrednostSledecePolje <20 && !pojeoUPrethodnomKoraku)){
 				naSamrti = false;
 				//zmija se pomera, dodaje se jedno polje desno i rep se pomera na jedno bivse polje
-				poljeMatrice novaGlava = new poljeMatrice();
-				novaGlava.x = praznoPolje_x;   
-				novaGlava.y = praznoPolje_y;
-				tail.Insert(0, novaGlava);
+				poljeMatrice poljeRepa = new poljeMatrice();
+				poljeRepa.x = promenjenoX;   
+				poljeRepa.y = promenjenoY;
+				tail.Insert(0, poljeRepa);
 				
 				brojkaHrane--;
 				
@@ -835,7 +827,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 				}
 				
 				PodesiSledecePolje(pozicijaGlaveX, pozicijaGlaveY, smerKretanja);
-				PodesiPoljeIzaGlave(praznoPolje_x, praznoPolje_y);
+				PodesiPoljeIzaGlave(promenjenoX, promenjenoY);
 				
 				if(specijalkaAktivna){
 					brojKorakaSpecijalka--;
@@ -855,11 +847,11 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 				}
 				else{
 					naSamrti = true;
-					List<poljeMatrice> temmRep = new List<poljeMatrice>();
+					List<poljeMatrice> privremeniRep = new List<poljeMatrice>();
 					for(int i=0; i<tail.Count; i++){
-						temmRep.Insert(0, tail.ElementAt(tail.Count-1-i));
+						privremeniRep.Insert(0, tail.ElementAt(tail.Count-1-i));
 					}
-					sviRepovi.Insert(0, temmRep);
+					sviRepovi.Insert(0, privremeniRep);
 				}
 			}
 			
@@ -879,12 +871,12 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 				if(pogledajVrednostSledecePolje != 71){
 					GameObject.Find("CoinsKontroler").SendMessage("DodajPare", 2);
 					trenutanScore +=30;
-					//* hrana za usporavanje
+					//* hrana za ubrzavanje
 					if(pogledajVrednostSledecePolje == 72){
 						brzinaZmije -= 0.04f;
 						Invoke("VratiBrzinu",4);
 					}
-					//* hrana za ubrzavanje
+					//* hrana za usporavanje
 					else if(pogledajVrednostSledecePolje == 73){
 						brzinaZmije += 0.04f;
 						Invoke("VratiBrzinu",4);
@@ -898,7 +890,7 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 							brzinaZmije -= 0.04f;
 							Invoke("VratiBrzinu",4);
 						}
-						//* hrana za ubrzavanje
+						//* hrana za usporavanje
 						else if(sta == 73){
 							brzinaZmije += 0.04f;
 							Invoke("VratiBrzinu",4);
@@ -937,18 +929,18 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 				
 				OsveziScore();
 				
-				PodesiPoljeIzaGlave(praznoPolje_x, praznoPolje_y);
-				poljeMatrice novaGlava = new poljeMatrice();
-				novaGlava.x = praznoPolje_x;   
-				novaGlava.y = praznoPolje_y;
-				tail.Insert(0, novaGlava);
+				PodesiPoljeIzaGlave(promenjenoX, promenjenoY);
+				poljeMatrice poljeRepa = new poljeMatrice();
+				poljeRepa.x = promenjenoX;   
+				poljeRepa.y = promenjenoY;
+				tail.Insert(0, poljeRepa);
 				bojeRepova.Insert(0, trenutnaBoja);
 				
-				List<poljeMatrice> temmRep = new List<poljeMatrice>();
+				List<poljeMatrice> privremeniRep = new List<poljeMatrice>();
 				for(int i=0; i<tail.Count; i++){
-					temmRep.Insert(0, tail.ElementAt(tail.Count-1-i));
+					privremeniRep.Insert(0, tail.ElementAt(tail.Count-1-i));
 				}
-				sviRepovi.Insert(0, temmRep);
+				sviRepovi.Insert(0, privremeniRep);
 				
 				pojeo = true;
 				if(pogledajVrednostSledecePolje==71){
@@ -969,16 +961,16 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 			
 			if(!krajIgre){
 				//zabeleziMatricu
-				int[][] tempMat = new int[sirinaMatrice][];
+				int[][] privremenaMatrica = new int[sirinaMatrice][];
 				for(int i=0; i<sirinaMatrice; i++){
-					tempMat[i] = new int[visinaMatrice];
+					privremenaMatrica[i] = new int[visinaMatrice];
 				}
 				for(int i=0; i<sirinaMatrice; i++){
 					for(int j=0; j<visinaMatrice; j++){
-						tempMat[i][j] = matricaPolja[i][j];
+						privremenaMatrica[i][j] = matricaPolja[i][j];
 					}
 				}
-				matriceStanja.Insert(0, tempMat);
+				matriceStanja.Insert(0, privremenaMatrica);
 				if(matriceStanja.Count > 20) matriceStanja.RemoveAt(matriceStanja.Count-1);
 				if(sviRepovi.Count > 20) sviRepovi.RemoveAt(sviRepovi.Count-1);
 				
@@ -1000,10 +992,9 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 			yield return new WaitForSeconds (0.05f);
 			matricaPolja = matriceStanja.ElementAt(br);
 			tail.RemoveRange(0, tail.Count);
-			List<poljeMatrice> tempRep = new List<poljeMatrice>();
-			tempRep = sviRepovi.ElementAt(br);
-			for(int i=0; i<tempRep.Count; i++){
-				tail.Insert(0, tempRep.ElementAt(tempRep.Count-1-i));
+			List<poljeMatrice> privremeniRep = sviRepovi.ElementAt(br);
+			for(int i=0; i<privremeniRep.Count; i++){
+				tail.Insert(0, privremeniRep.ElementAt(privremeniRep.Count-1-i));
 			}
 			OsveziSliku();
 		}
@@ -1053,10 +1044,9 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 		prethodniSmerKretanja = smerKretanja;
 		
 		tail.RemoveRange(0, tail.Count);
-		List<poljeMatrice> temprep = new List<poljeMatrice>();
-		temprep = sviRepovi.ElementAt(matriceStanja.Count-1);
-		for(int i=0; i<temprep.Count; i++){
-			tail.Insert(0, temprep.ElementAt(temprep.Count-1-i));
+		List<poljeMatrice> privremeniRep = sviRepovi.ElementAt(matriceStanja.Count-1);
+		for(int i=0; i<privremeniRep.Count; i++){
+			tail.Insert(0, privremeniRep.ElementAt(privremeniRep.Count-1-i));
 		}
 
 		sviRepovi.RemoveRange(0, sviRepovi.Count);
@@ -1100,48 +1090,48 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 			if(ProveriDaLiPostojiPolje(x+1, y,1)){
 				if(matricaPolja[x+1][y] >10 && matricaPolja[x+1][y] <20){
 					nasaoRep = true;
-					poljeMatrice temp = new poljeMatrice();
-					temp.x = x+1;
-					temp.y = y;
-					tail.Insert(0, temp);
+					poljeMatrice poljeZaDodavanje = new poljeMatrice();
+					poljeZaDodavanje.x = x+1;
+					poljeZaDodavanje.y = y;
+					tail.Insert(0, poljeZaDodavanje);
 				}
 				else if(matricaPolja[x+1][y] >20 && matricaPolja[x+1][y] <60){
-					poljeMatrice temp = new poljeMatrice();
-					temp.x = x+1;
-					temp.y = y;
-					tail.Insert(0, temp);
+					poljeMatrice poljeZaDodavanje = new poljeMatrice();
+					poljeZaDodavanje.x = x+1;
+					poljeZaDodavanje.y = y;
+					tail.Insert(0, poljeZaDodavanje);
 					PronadjiJedanDeo(x+1, y);
 				}
 				else {obidjeniMatrica[x+1][y] =true;}
 			}
 			if(ProveriDaLiPostojiPolje(x-1, y,2)){
 				if(matricaPolja[x-1][y] >10 && matricaPolja[x-1][y] <20){
-					poljeMatrice temp = new poljeMatrice();
-					temp.x = x-1;
-					temp.y = y;
-					tail.Insert(0, temp);
+					poljeMatrice poljeZaDodavanje = new poljeMatrice();
+					poljeZaDodavanje.x = x-1;
+					poljeZaDodavanje.y = y;
+					tail.Insert(0, poljeZaDodavanje);
 				}
 				else if(matricaPolja[x-1][y] >20 && matricaPolja[x-1][y] <60){
-					poljeMatrice temp = new poljeMatrice();
-					temp.x = x-1;
-					temp.y = y;
-					tail.Insert(0, temp);
+					poljeMatrice poljeZaDodavanje = new poljeMatrice();
+					poljeZaDodavanje.x = x-1;
+					poljeZaDodavanje.y = y;
+					tail.Insert(0, poljeZaDodavanje);
 					PronadjiJedanDeo(x-1, y);
 				}
 				else {obidjeniMatrica[x-1][y] =true;}
 			}
 			if(ProveriDaLiPostojiPolje(x, y+1,3)){
 				if(matricaPolja[x][y+1] >10 && matricaPolja[x][y+1] <20){
-					poljeMatrice temp = new poljeMatrice();
-					temp.x = x;
-					temp.y = y+1;
-					tail.Insert(0, temp);
+					poljeMatrice poljeZaDodavanje = new poljeMatrice();
+					poljeZaDodavanje.x = x;
+					poljeZaDodavanje.y = y+1;
+					tail.Insert(0, poljeZaDodavanje);
 				}
 				else if(matricaPolja[x][y+1] >20 && matricaPolja[x][y+1] <60){
-					poljeMatrice temp = new poljeMatrice();
-					temp.x = x;
-					temp.y = y+1;
-					tail.Insert(0, temp);
+					poljeMatrice poljeZaDodavanje = new poljeMatrice();
+					poljeZaDodavanje.x = x;
+					poljeZaDodavanje.y = y+1;
+					tail.Insert(0, poljeZaDodavanje);
 					PronadjiJedanDeo(x, y+1);
 				}
 				else {obidjeniMatrica[x][y+1] =true;}
@@ -1149,16 +1139,16 @@ public class KontrolaMatriceExpert : MonoBehaviour {
 			
 			if(ProveriDaLiPostojiPolje(x, y-1,4)){
 				if(matricaPolja[x][y-1] >10 && matricaPolja[x][y-1] < 20){
-					poljeMatrice temp = new poljeMatrice();
-					temp.x = x;
-					temp.y = y-1;
-					tail.Insert(0, temp);
+					poljeMatrice poljeZaDodavanje = new poljeMatrice();
+					poljeZaDodavanje.x = x;
+					poljeZaDodavanje.y = y-1;
+					tail.Insert(0, poljeZaDodavanje);
 				}
 				else if(matricaPolja[x][y-1] >20 && matricaPolja[x][y-1] < 60){
-					poljeMatrice temp = new poljeMatrice();
-					temp.x = x;
-					temp.y = y-1;
-					tail.Insert(0, temp);
+					poljeMatrice poljeZaDodavanje = new poljeMatrice();
+					poljeZaDodavanje.x = x;
+					poljeZaDodavanje.y = y-1;
+					tail.Insert(0, poljeZaDodavanje);
 					PronadjiJedanDeo(x, y-1);
 				}
 				else {
