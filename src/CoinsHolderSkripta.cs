@@ -43,11 +43,11 @@ public class CoinsHolderSkripta : MonoBehaviour {
 			return;
 		}
 		
-		transform.GetChild(0).localScale = new Vector3(s0.x, s0.y, s0.z);
-		transform.GetChild(1).GetChild(0).localPosition = new Vector3(s1.x, s1.y, s1.z);
-		transform.GetChild(1).GetChild(1).localPosition = new Vector3(s2.x, s2.y, s2.z);
-		transform.GetChild(1).GetChild(2).localScale = new Vector3(s3.x, s3.y, s3.z);
-		transform.GetChild(1).GetChild(3).localPosition = new Vector3(s4.x, s4.y, s4.z);
-		transform.GetChild(1).GetChild(4).localPosition = new Vector3(s5.x, s5.y, s5.z);
+		transform.GetChild(0).localScale = s0;
+		transform.GetChild(1).GetChild(0).localPosition = s1;
+		transform.GetChild(1).GetChild(1).localPosition = s2;
+		transform.GetChild(1).GetChild(2).localScale = s3;
+		transform.GetChild(1).GetChild(3).localPosition = s4;
+		transform.GetChild(1).GetChild(4).localPosition = s5;
 	}
 }
