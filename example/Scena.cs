@@ -131,7 +131,7 @@ public class Scena
 		d.odbrojavanjeGame = odbrojavanje;
 		GameObject parce = Objekat("Parce", prefabi);
 		ParceTable deo = tema == 3 ? parce.AddComponent<ParceTableExpert>() : parce.AddComponent<ParceTable>();
-		deo.Deca = Deca(parce, Enum.GetNames(typeof(TipParceta))[..39]);
+		deo.Deca = Deca(parce, Enum.GetNames(typeof(TipParceta))[..(int)TipParceta.PraznoPolje]);
 		d.parceTablePrefab = parce;
 		if (tema < 2)
 		{

@@ -17,7 +17,7 @@ public class ParceTableExpert : ParceTable {
 	public void UkljuciDeo(TipParceta deo, int boja){
 		UkljuciDeo (deo);
 		if (deo != TipParceta.PraznoPolje) {
-			Deca [(int)deo].GetComponent<SpriteRenderer> ().color = boja < 10 ? boje [boja] : Color.white;
+			Deca [(int)deo].GetComponent<SpriteRenderer> ().color = boja < boje.Length ? boje [boja] : Color.white;
 		}
 	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The revive screen, achievements and coins (jobs 12 to 15).
+// The revive screen, achievements and coins.
 public class ReviveTest
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The four boards: countdown, moving and wrapping, food, special food, biting itself, steering and pause (jobs 6 to 11, 13, 15).
+// The four boards: countdown, moving and wrapping, food, special food, biting itself, steering and pause.
 public class TablaTest
 {
 	[Theory]

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Launch, screens, dialogs, theme choice and control scheme (jobs 1 to 5), and the layout helpers (job 16).
+// Launch, screens, dialogs, theme choice and control scheme, and the layout helpers.
 public class TokTest
 {
 	[Fact]
