@@ -579,10 +579,10 @@ public class KontrolaMatrice : MonoBehaviour
 
 	private void ProveriSvajp (Vector3 finalnaPozicijaMisa)
 	{
-		float kretanje = finalnaPozicijaMisa.x - pocetnaPozicijaMis.x;
-		float kretanje2 = finalnaPozicijaMisa.y - pocetnaPozicijaMis.y;
-		if (kretanje >= 0 && kretanje2 >= 0) {
-			if (kretanje> kretanje2) {
+		float razlikaX = finalnaPozicijaMisa.x - pocetnaPozicijaMis.x;
+		float razlikaY = finalnaPozicijaMisa.y - pocetnaPozicijaMis.y;
+		if (razlikaX >= 0 && razlikaY >= 0) {
+			if (razlikaX> razlikaY) {
 				if (prethodniSmerKretanja != SmerKretanja.Levo) {
 					smerKretanja = SmerKretanja.Desno;
 				} else if (prethodniSmerKretanja != SmerKretanja.Dole) {
@@ -595,8 +595,8 @@ public class KontrolaMatrice : MonoBehaviour
 					smerKretanja = SmerKretanja.Desno;
 				}
 			}
-		} else if (kretanje >= 0 && kretanje2 < 0) {
-			if (kretanje > Mathf.Abs(kretanje2)) {
+		} else if (razlikaX >= 0 && razlikaY < 0) {
+			if (razlikaX > Mathf.Abs(razlikaY)) {
 				if (prethodniSmerKretanja != SmerKretanja.Levo) {					
 					smerKretanja = SmerKretanja.Desno;
 				} else if (prethodniSmerKretanja != SmerKretanja.Gore) {
@@ -610,8 +610,8 @@ public class KontrolaMatrice : MonoBehaviour
 				}
 			}
 
-		} else if (kretanje < 0 && kretanje2 >= 0) {
-			if (Mathf.Abs(kretanje) > kretanje2) {
+		} else if (razlikaX < 0 && razlikaY >= 0) {
+			if (Mathf.Abs(razlikaX) > razlikaY) {
 				if (prethodniSmerKretanja != SmerKretanja.Desno) {
 					smerKretanja = SmerKretanja.Levo;
 				} else if (prethodniSmerKretanja != SmerKretanja.Dole) {
@@ -625,7 +625,7 @@ public class KontrolaMatrice : MonoBehaviour
 				}
 			}
 		} else {
-			if (Mathf.Abs(kretanje) > Mathf.Abs(kretanje2)) {
+			if (Mathf.Abs(razlikaX) > Mathf.Abs(razlikaY)) {
 				if (prethodniSmerKretanja != SmerKretanja.Desno) {
 					smerKretanja = SmerKretanja.Levo;				
 				} else if (prethodniSmerKretanja != SmerKretanja.Gore) {
